@@ -8,7 +8,7 @@ namespace Calsaria._06_CONFIG
     /// A modal dialog that registers a messenger sender ID for the current admin code. The ID must
     /// first pass the duplicate check, and then it is saved and a notification SMS is sent.
     /// </summary>
-    public class frmChannelRegister : _07_USER_CONTROL._00_FORM ._00_frmShowDialog
+    public class frmChannelRegister : _07_USER_CONTROL._00_FORM._00_frmShowDialog
     {
         private System.ComponentModel.IContainer components;
         internal System.Windows.Forms.Panel pnlCallingNumber;
