@@ -43,10 +43,9 @@ namespace Calsaria._06_CONFIG
                 _00_CLASS.ProgramDatabase.MssqlCommand.CommandText = "PJ_BEAUTY_SERVER..SP_KAKAO_ID_DUPLICHECK";
                 _00_CLASS.ProgramDatabase.MssqlCommand.Parameters.Clear();
                 _00_CLASS.ProgramDatabase.MssqlCommand.Parameters.Add("@KakakoID", SqlDbType.VarChar).Value = this.txtKakakoID.Text;
-                object ExecuteScalar = _00_CLASS.ProgramDatabase.MssqlCommand.ExecuteScalar();
                 // The cast assumes the procedure returns a non-null int. A null or other type
                 // throws, and the catch logs it without telling the user.
-                Check = (int)ExecuteScalar;
+                Check = (int)_00_CLASS.ProgramDatabase.MssqlCommand.ExecuteScalar();
 
                 if (Check == 0)
                 {
