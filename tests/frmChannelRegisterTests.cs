@@ -36,14 +36,14 @@ namespace Calsaria.Tests
             return server;
         }
 
-        private Control C(string name)
+        private Control Find(string name)
         {
             return this.frm.Controls.Find(name, true)[0];
         }
 
         private void Click(string name)
         {
-            ((Button)this.C(name)).PerformClick();
+            ((Button)this.Find(name)).PerformClick();
         }
 
         private bool Registered(string id)
@@ -113,18 +113,18 @@ namespace Calsaria.Tests
             this.Show(
                 () =>
                 {
-                    this.C("txtKakakoID").Text = "taken-id";
+                    this.Find("txtKakakoID").Text = "taken-id";
                     this.Click("btnDuplicate");
-                    takenText = this.C("txtKakakoID").Text;
-                    takenOK = this.C("btnOK").Enabled;
+                    takenText = this.Find("txtKakakoID").Text;
+                    takenOK = this.Find("btnOK").Enabled;
                 },
                 () =>
                 {
-                    this.C("txtKakakoID").Text = "free-id";
+                    this.Find("txtKakakoID").Text = "free-id";
                     this.Click("btnDuplicate");
-                    freeOK = this.C("btnOK").Enabled;
-                    freeBox = this.C("txtKakakoID").Enabled;
-                    freeButton = this.C("btnDuplicate").Enabled;
+                    freeOK = this.Find("btnOK").Enabled;
+                    freeBox = this.Find("txtKakakoID").Enabled;
+                    freeButton = this.Find("btnDuplicate").Enabled;
                 });
             Assert.Equal(new[] { "taken-id는(은) 이미 사용중인 카카오 발신아이디입니다.", "free-id는(은) 사용 가능한 카카오 발신아이디입니다." }, this.boxes);
             Assert.Equal("", takenText);
@@ -141,15 +141,15 @@ namespace Calsaria.Tests
             DialogResult result = this.Show(
                 () =>
                 {
-                    this.C("txtKakakoID").Text = "shop-1";
+                    this.Find("txtKakakoID").Text = "shop-1";
                     this.Click("btnDuplicate");
-                    this.C("txtNumber").Text = "01012345678";
+                    this.Find("txtNumber").Text = "01012345678";
                     this.Click("btnOK");
                     registeredWithoutEmail = this.Registered("shop-1");
                 },
                 () =>
                 {
-                    this.C("txtEmail").Text = "owner@example.com";
+                    this.Find("txtEmail").Text = "owner@example.com";
                     this.Click("btnOK");
                 });
             Assert.False(registeredWithoutEmail);
@@ -168,14 +168,14 @@ namespace Calsaria.Tests
         {
             DialogResult result = this.Show(() =>
             {
-                this.C("txtKakakoID").Text = "shop-2";
+                this.Find("txtKakakoID").Text = "shop-2";
                 this.Click("btnDuplicate");
                 lock (Server.Channels)
                 {
                     Server.Channels.Add(new Dictionary<string, string> { { "@KakaoID", "shop-2" } });
                 }
-                this.C("txtNumber").Text = "01012345678";
-                this.C("txtEmail").Text = "owner@example.com";
+                this.Find("txtNumber").Text = "01012345678";
+                this.Find("txtEmail").Text = "owner@example.com";
                 this.Click("btnOK");
             });
             Assert.Equal(DialogResult.None, result);
@@ -194,7 +194,7 @@ namespace Calsaria.Tests
             File.Delete(report);
             DialogResult result = this.Show(() =>
             {
-                this.C("txtKakakoID").Text = "shop-3";
+                this.Find("txtKakakoID").Text = "shop-3";
                 this.Click("btnDuplicate");
             });
             Assert.Equal(DialogResult.None, result);
