@@ -123,8 +123,8 @@ namespace Calsaria._06_CONFIG
                     string strTitle = _00_CLASS.PublicVars.CompanyTitle + "(" + _00_CLASS.PublicVars.AdminCode + ")업체에서 카카오 발신 아이디 등록 신청이 있습니다. [마이포스]";
 
                     // The SMS runs in its own try so that a send failure is logged apart from an
-                    // insert failure. The row is already saved by then, but DialogResult is not
-                    // set, so the dialog stays open.
+                    // insert failure. The row is already saved by then, so a failed send disables OK
+                    // against a second insert, and the dialog stays open.
                     try
                     {
 
@@ -153,6 +153,8 @@ namespace Calsaria._06_CONFIG
                     catch (Exception ex)
                     {
                         _00_CLASS.ProgramMethod.WritErrorReport("frmChannelRegister:btnOK_Click1", ex);
+                        MessageBox.Show("카카오 발신아이디는 등록되었으나 관리자 알림 문자 발송에 실패하였습니다.", "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        this.btnOK.Enabled = false;
                     }
                 }
                 else
