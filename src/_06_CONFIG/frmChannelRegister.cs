@@ -44,7 +44,7 @@ namespace Calsaria._06_CONFIG
                 _00_CLASS.ProgramDatabase.MssqlCommand.Parameters.Clear();
                 _00_CLASS.ProgramDatabase.MssqlCommand.Parameters.Add("@KakakoID", SqlDbType.VarChar).Value = this.txtKakakoID.Text;
                 // The cast assumes the procedure returns a non-null int. A null or other type
-                // throws, and the catch logs it without telling the user.
+                // throws, and the catch logs it and shows the generic error.
                 Check = (int)_00_CLASS.ProgramDatabase.MssqlCommand.ExecuteScalar();
 
                 if (Check == 0)
@@ -67,6 +67,7 @@ namespace Calsaria._06_CONFIG
             catch (Exception ex)
             {
                 _00_CLASS.ProgramMethod.WritErrorReport("frmChannelRegister:btnDuplicate_Click", ex);
+                MessageBox.Show("오류가 발생하였습니다.", "", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
             finally
             {
@@ -166,6 +167,7 @@ namespace Calsaria._06_CONFIG
             catch (Exception ex)
             {
                 _00_CLASS.ProgramMethod.WritErrorReport("frmChannelRegister:btnOK_Click2", ex);
+                MessageBox.Show("오류가 발생하였습니다.", "", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
             finally
             {
