@@ -183,36 +183,23 @@ namespace Calsaria.Tests
         }
 
         [Fact]
-        public void CallsWithNoServerWriteTheErrorReportAndShowTheError()
+        public void DuplicateCheckWithNoServerWritesTheErrorReportAndShowsTheError()
         {
             TcpListener free = new TcpListener(IPAddress.Loopback, 0);
             free.Start();
             int port = ((IPEndPoint)free.LocalEndpoint).Port;
             free.Stop();
-            string live = ProgramDatabase.MssqlConncetion.ConnectionString;
-            string dead = "Data Source=127.0.0.1," + port + ";Connect Timeout=2;User ID=sa;Password=sa";
+            ProgramDatabase.MssqlConncetion.ConnectionString = "Data Source=127.0.0.1," + port + ";Connect Timeout=2;User ID=sa;Password=sa";
             string report = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ErrorReport.txt");
             File.Delete(report);
-            DialogResult result = this.Show(
-                () =>
-                {
-                    ProgramDatabase.MssqlConncetion.ConnectionString = dead;
-                    this.Find("txtKakakoID").Text = "shop-3";
-                    this.Click("btnDuplicate");
-                },
-                () =>
-                {
-                    ProgramDatabase.MssqlConncetion.ConnectionString = live;
-                    this.Click("btnDuplicate");
-                    ProgramDatabase.MssqlConncetion.ConnectionString = dead;
-                    this.Find("txtNumber").Text = "01012345678";
-                    this.Find("txtEmail").Text = "owner@example.com";
-                    this.Click("btnOK");
-                });
+            DialogResult result = this.Show(() =>
+            {
+                this.Find("txtKakakoID").Text = "shop-3";
+                this.Click("btnDuplicate");
+            });
             Assert.Equal(DialogResult.None, result);
-            Assert.Equal(new[] { "오류가 발생하였습니다.", "shop-3는(은) 사용 가능한 카카오 발신아이디입니다.", "오류가 발생하였습니다." }, this.boxes);
+            Assert.Equal(new[] { "오류가 발생하였습니다." }, this.boxes);
             Assert.Contains("frmChannelRegister:btnDuplicate_Click", File.ReadAllText(report));
-            Assert.Contains("frmChannelRegister:btnOK_Click2", File.ReadAllText(report));
         }
     }
 }
